@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 
 public static class LauncherStub
 {
@@ -28,10 +29,10 @@ public static class LauncherStub
         StringBuilder arguments = new StringBuilder();
         foreach (string arg in args)
         {
-            // Each argument is quoted separately, with its backslashes doubled and quotes escaped,
-            // so spaces stay inside one argument.
+            // Each argument is quoted separately, with the backslashes before a quote or at its end
+            // doubled and quotes escaped, so spaces stay inside one argument.
             arguments.Append(" \"");
-            arguments.Append(arg.Replace("\\", "\\\\").Replace("\"", "\\\""));
+            arguments.Append(Regex.Replace(arg, @"(\\+)(?=""|\z)", "$1$1").Replace("\"", "\\\""));
             arguments.Append("\"");
         }
 
